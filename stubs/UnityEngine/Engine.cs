@@ -130,7 +130,7 @@ namespace UnityEngine {
 		static void Kill(GameObject g) {
 			g.destroyed = true;
 			foreach (GameObject child in scene) {
-				if (!child.destroyed && child.transform.parent == g.transform) Kill(child);
+				if (!child.destroyed && ReferenceEquals(child.transform.parent, g.transform)) Kill(child);
 			}
 		}
 
