@@ -432,13 +432,13 @@ public class MainGame : MonoBehaviour {
 			StartCoroutine(SnakeHeadWag(snakeHead));
 		}
 
+		float gameTime = Time.time - gameTimer;
 		yield return new WaitForSeconds(1.5f);
 
 		if(PlayerPrefs.GetInt("BG_Music") == 0) {
 			Camera.main.audio.volume = 0.3f;	
 		}
 
-		float gameTime = Time.time - gameTimer;
 		shiled.SetActive(true);
 		resultUI.SetActive(true);
 		GameObject time = GameObject.Find("time");

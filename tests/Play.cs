@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -13,14 +15,26 @@ using Xunit;
 public abstract class Play {
 	protected readonly StringWriter output = new StringWriter();
 
+	// The game's statics as at start-up; arrays and lists are copied afresh for each test.
+	static readonly Dictionary<FieldInfo, object> statics = new Dictionary<FieldInfo, object>();
+
+	static Play()
+	{
+		foreach (Type type in typeof(MainGame).Assembly.GetTypes()) {
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (!field.IsLiteral) statics[field] = field.GetValue(null);
+			}
+		}
+	}
+
 	protected Play()
 	{
 		File.Delete("PlayerPrefs.txt");
-		foreach (Type type in typeof(MainGame).Assembly.GetTypes()) {
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
-				if (!field.IsLiteral) field.SetValue(null, null);
-			}
-			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+		foreach (KeyValuePair<FieldInfo, object> start in statics) {
+			object value = start.Value;
+			if (value is Array) value = ((Array)value).Clone();
+			else if (value is IList) value = Activator.CreateInstance(value.GetType());
+			start.Key.SetValue(null, value);
 		}
 		Engine.quit = false;
 		Console.SetOut(output);
