@@ -792,6 +792,7 @@ public class Challenge : MonoBehaviour {
         snakeSpeed = 1.2f;
         aTimer = Time.time;
         gameTimer = Time.time;
+        crSnakeTimer = Time.time;
         vCrSnakeTimer = 14.0f;
         isGameBegun = true; isGameOverShowing = false;
         

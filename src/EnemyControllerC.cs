@@ -44,7 +44,7 @@ public class EnemyControllerC : MonoBehaviour {
 			// Chases the tail when within 2.8 units, and otherwise with a chance of 1 in 90 each
 			// frame.
 			if(isNear || Random.Range(0, 90) == 9) {
-				if (!isChecking) {
+				if (!isChecking && !isRunning) {
 					FindSnakeTail(idx);
 					// An enemy slower than 70% of the player's speed turns away for a while
 					// instead of chasing.
@@ -100,8 +100,8 @@ public class EnemyControllerC : MonoBehaviour {
 			}
 			
 			// State encodes enemy number times 10 plus 1, set by EnemyHeadControllerC; it is
-			// shared by every instance, so whichever updates first consumes it.
-			if (state != 0) {
+			// shared by every instance, so each one takes only its own enemy's.
+			if (state / 10 == pTag) {
 				StartCoroutine(EnemyChangeDirection(state));
 				state = 0;
 			}

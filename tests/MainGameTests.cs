@@ -4,29 +4,9 @@ using Xunit;
 
 public class MainGameTests : Play {
 
-	static Vector3 Head()
-	{
-		return Tagged("SNAKE_HEAD").transform.position;
-	}
-
-	// The way the head is stepping now: from the cell it left to the one it moves into.
 	static Vector2 Heading(Vector2[] cells)
 	{
-		return new Vector2(Mathf.Abs(cells[0].x - cells[1].x) < 0.01f ? 0 : cells[0].x - cells[1].x, Mathf.Abs(cells[0].y - cells[1].y) < 0.01f ? 0 : cells[0].y - cells[1].y);
-	}
-
-	static GameObject Place(string prefab, Vector2 at)
-	{
-		GameObject placed = (GameObject)Object.Instantiate(Resources.Load("Prefabs/" + prefab));
-		placed.transform.position = new Vector3(at.x, at.y, 0);
-		return placed;
-	}
-
-	// Puts an apple in the cell that the head moves into, and lets it be eaten.
-	static void Feed(string apple, Vector2[] cells)
-	{
-		Place(apple, cells[0]);
-		Do("wait 0.2");
+		return Heading(cells[0], cells[1]);
 	}
 
 	static List<GameObject> Parts(string prefix)
@@ -42,11 +22,6 @@ public class MainGameTests : Play {
 	{
 		Tagged("ENEMY_1_TAIL").transform.position = Head();
 		Do("wait 0.0167");
-	}
-
-	static string Says(string label)
-	{
-		return GameObject.Find(label).GetComponent<UILabel>().text;
 	}
 
 	static int Count(string text, string part)
@@ -138,17 +113,17 @@ public class MainGameTests : Play {
 	{
 		Load("MainGame");
 		Do("PressGo");
-		Feed("apple_r", MainGame.snakePos);
+		Feed("apple_r", MainGame.snakePos[0]);
 		Assert.Equal(10, MainGame.snakeLength);
 		Assert.Equal(10, Parts("SNAKE").Count);
 		Assert.Equal(1.44f, MainGame.snakeSpeed, 4);
-		Feed("apple_bl", MainGame.snakePos);
+		Feed("apple_bl", MainGame.snakePos[0]);
 		Assert.Equal(8, MainGame.snakeLength);
-		Feed("apple_lr", MainGame.snakePos);
+		Feed("apple_lr", MainGame.snakePos[0]);
 		Assert.Equal(1.296f, MainGame.snakeSpeed, 4);
 		Assert.Equal(3, Count(output.ToString(), "sound biteApple"));
 		Assert.Empty(Parts("APPLE"));
-		Feed("apple_b", MainGame.snakePos);
+		Feed("apple_b", MainGame.snakePos[0]);
 		Assert.True(MainGame.isGameOver);
 		Assert.EndsWith("sound biteBlack\nsound loseGame\n", output.ToString());
 	}
@@ -159,12 +134,12 @@ public class MainGameTests : Play {
 		PlayerPrefs.SetInt("Sound_Effects", 1);
 		Load("MainGame");
 		Do("PressGo");
-		Feed("apple_r", MainGame.enemyPos);
+		Feed("apple_r", MainGame.enemyPos[0]);
 		Assert.Equal(10, MainGame.enemyLength);
 		Assert.Equal(1.44f, MainGame.enemySpeed, 4);
-		Feed("apple_bl", MainGame.enemyPos);
+		Feed("apple_bl", MainGame.enemyPos[0]);
 		Assert.Equal(8, MainGame.enemyLength);
-		Feed("apple_lr", MainGame.enemyPos);
+		Feed("apple_lr", MainGame.enemyPos[0]);
 		Assert.Equal(1.296f, MainGame.enemySpeed, 4);
 		Vector2 heading = Heading(MainGame.enemyPos);
 		GameObject black = Place("apple_b", MainGame.enemyPos[0]);
@@ -237,7 +212,7 @@ public class MainGameTests : Play {
 		Load("MainGame");
 		for (int round = 1; round < 3; round++) {
 			Do("PressGo");
-			Feed("apple_b", MainGame.snakePos);
+			Feed("apple_b", MainGame.snakePos[0]);
 			Do("wait 1.5", "PressReplay", "wait 0.3");
 			Assert.True(GameObject.Find("resultUI") == null && GameObject.Find("shiled") == null);
 			Assert.True(GameObject.Find("startUI") != null && !MainGame.isGameOver);
@@ -276,13 +251,13 @@ public class MainGameTests : Play {
 	{
 		Load("MainGame");
 		Do("PressGo");
-		Feed("apple_bl", MainGame.snakePos);
+		Feed("apple_bl", MainGame.snakePos[0]);
 		Assert.Equal(8, MainGame.snakeLength);
 		MainGame.snakeSpeed = 0.5f;
-		Feed("apple_lr", MainGame.snakePos);
+		Feed("apple_lr", MainGame.snakePos[0]);
 		Assert.Equal(0.5f, MainGame.snakeSpeed);
 		MainGame.snakeSpeed = 1.2f;
-		for (int apple = 0; apple < 15; apple++) Feed("apple_r", MainGame.snakePos);
+		for (int apple = 0; apple < 15; apple++) Feed("apple_r", MainGame.snakePos[0]);
 		Assert.Equal(36, MainGame.snakeLength);
 		Assert.Equal(36, Parts("SNAKE").Count);
 		Assert.Equal(5.16f, MainGame.snakeSpeed, 2);

@@ -63,4 +63,34 @@ public abstract class Play {
 		Texture2D texture = drawn.GetComponent<Renderer>().material.mainTexture;
 		return texture == null ? null : texture.name;
 	}
+
+	protected static Vector3 Head()
+	{
+		return Tagged("SNAKE_HEAD").transform.position;
+	}
+
+	// The way a head is stepping now: from the cell it left to the one it moves into.
+	protected static Vector2 Heading(Vector2 to, Vector2 from)
+	{
+		return new Vector2(Mathf.Abs(to.x - from.x) < 0.01f ? 0 : to.x - from.x, Mathf.Abs(to.y - from.y) < 0.01f ? 0 : to.y - from.y);
+	}
+
+	protected static GameObject Place(string prefab, Vector2 at)
+	{
+		GameObject placed = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/" + prefab));
+		placed.transform.position = new Vector3(at.x, at.y, 0);
+		return placed;
+	}
+
+	// Puts an apple in the cell that a head moves into, and lets it be eaten.
+	protected static void Feed(string apple, Vector2 cell)
+	{
+		Place(apple, cell);
+		Do("wait 0.2");
+	}
+
+	protected static string Says(string label)
+	{
+		return GameObject.Find(label).GetComponent<UILabel>().text;
+	}
 }
