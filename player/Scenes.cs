@@ -66,11 +66,13 @@ public static class Scenes {
 		return drawn;
 	}
 
+	// A UI panel, drawn so that `look` shows it while it is active; a widget inside a panel is not.
 	static GameObject Panel(string name, bool active, GameObject parent = null)
 	{
 		GameObject panel = new GameObject(name);
 		panel.SetActive(active);
 		if (parent != null) panel.transform.parent = parent.transform;
+		else panel.AddComponent<Renderer>();
 		return panel;
 	}
 
