@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -18,10 +17,7 @@ public class ChallengeTests : Play {
 	// Moves the snake far above the board, out of every enemy's and apple's way.
 	static void Park()
 	{
-		foreach (GameObject g in (GameObject[])Object.FindObjectsOfType(typeof(GameObject))) {
-			if (g.tag.StartsWith("SNAKE")) g.transform.position += new Vector3(0, 100, 0);
-		}
-		for (int i = 0; i < Challenge.snakeLength; i++) Challenge.snakePos[i].y += 100;
+		Lift(Challenge.snakePos, Challenge.snakeLength, 100);
 	}
 
 	// Runs frames until the enemy with this number comes in, for at most the given seconds.
@@ -98,7 +94,7 @@ public class ChallengeTests : Play {
 		Feed("apple_r", Challenge.enemyPos[0, 0]);
 		Assert.Equal(10, Challenge.enemyLength[0]);
 		Assert.Equal(1.44f, Challenge.enemySpeed[0], 4);
-		Assert.Equal(4, output.ToString().Split("sound biteApple").Length - 1);
+		Assert.Equal(4, Count(output.ToString(), "sound biteApple"));
 		Assert.Empty(Challenge.aState);
 		Tagged("ENEMY_1_HEAD").transform.position = Tagged("SNAKE_TAIL").transform.position;
 		Do("wait 0.0167");
@@ -153,10 +149,7 @@ public class ChallengeTests : Play {
 
 		for (int slow = 0; slow < 2; slow++) {
 			StartChallenge();
-			foreach (GameObject part in (GameObject[])Object.FindObjectsOfType(typeof(GameObject))) {
-				if (part.tag.StartsWith("SNAKE")) part.transform.position += new Vector3(0, 5, 0);
-			}
-			for (int i = 0; i < 8; i++) Challenge.snakePos[i].y += 5;
+			Lift(Challenge.snakePos, Challenge.snakeLength, 5);
 			Do("PressGo");
 			Challenge.enemySpeed[0] = slow == 1 ? 0.8f : 1.2f;
 			Do("wait 0.42");
@@ -200,7 +193,7 @@ public class ChallengeTests : Play {
 			Assert.NotNull(Tagged("Enemy1"));
 			Assert.Equal(new Vector3(0, -3, 0), Head());
 		}
-		Assert.Equal(2, output.ToString().Split("Chartboost showInterstitial").Length - 1);
+		Assert.Equal(2, Count(output.ToString(), "Chartboost showInterstitial"));
 		Do("PressLeaderboard", "wait 1.95");
 		Assert.Contains("Under Construction", Engine.labels);
 		Do("wait 0.1");

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -9,24 +8,10 @@ public class MainGameTests : Play {
 		return Heading(cells[0], cells[1]);
 	}
 
-	static List<GameObject> Parts(string prefix)
-	{
-		List<GameObject> parts = new List<GameObject>();
-		foreach (GameObject g in (GameObject[])Object.FindObjectsOfType(typeof(GameObject))) {
-			if (g.tag.StartsWith(prefix)) parts.Add(g);
-		}
-		return parts;
-	}
-
 	static void Win()
 	{
 		Tagged("ENEMY_1_TAIL").transform.position = Head();
 		Do("wait 0.0167");
-	}
-
-	static int Count(string text, string part)
-	{
-		return text.Split(part).Length - 1;
 	}
 
 	[Fact]
@@ -153,8 +138,7 @@ public class MainGameTests : Play {
 	public void TheEnemyChasesANearTailTurnsAtTheEdgeAndKeepsUp()
 	{
 		Load("MainGame");
-		foreach (GameObject part in Parts("SNAKE")) part.transform.position += new Vector3(0, 4.4f, 0);
-		for (int i = 0; i < 8; i++) MainGame.snakePos[i].y += 4.4f;
+		Lift(MainGame.snakePos, MainGame.snakeLength, 4.4f);
 		Do("PressGo", "wait 0.4");
 		Assert.Equal(new Vector2(0, -0.25f), Heading(MainGame.enemyPos));
 

@@ -93,4 +93,25 @@ public abstract class Play {
 	{
 		return GameObject.Find(label).GetComponent<UILabel>().text;
 	}
+
+	protected static List<GameObject> Parts(string prefix)
+	{
+		List<GameObject> parts = new List<GameObject>();
+		foreach (GameObject g in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) {
+			if (g.tag.StartsWith(prefix)) parts.Add(g);
+		}
+		return parts;
+	}
+
+	// Moves the whole snake up by dy: its parts and the cells they stand in.
+	protected static void Lift(Vector2[] cells, int length, float dy)
+	{
+		foreach (GameObject part in Parts("SNAKE")) part.transform.position += new Vector3(0, dy, 0);
+		for (int i = 0; i < length; i++) cells[i].y += dy;
+	}
+
+	protected static int Count(string text, string part)
+	{
+		return text.Split(part).Length - 1;
+	}
 }
