@@ -246,11 +246,11 @@ public class Challenge : MonoBehaviour {
     void CreateEnemy(int mode) {
 		int enemyIdx, enemyTag;
 
-		// Three slots at most. The first empty slot is taken, and its tag is the slot index + 1,
-		// which matches the whoEat values in the event list.
+		// Three slots at most. The first empty slot whose last enemy is wholly removed is taken,
+		// and its tag is the slot index + 1, which matches the whoEat values in the event list.
 		if (enemyCnt >= 3) { return; } // at most 3 enemies
 		for (enemyIdx = 0; enemyIdx < 3; enemyIdx++) {
-			if (enemyObj[enemyIdx]==null) {
+			if (enemyObj[enemyIdx]==null && enemyLength[enemyIdx]==0) {
 				GameObject foo = new GameObject();
 				enemyObj[enemyIdx] = foo;
 				break;
@@ -613,9 +613,8 @@ public class Challenge : MonoBehaviour {
 			}
 
 			Destroy(obj);
-			enemyCnt--;
-			// The slot is freed at once, so CreateEnemy can refill it before the staged removal
-			// below has finished.
+			// The slot is emptied at once, but it still counts, and CreateEnemy refills it only
+			// once the staged removal below has zeroed its length.
 			enemyObj[idx] = null;
 
 			// Parts are removed from tail to head, one every 0.05 s. An 8-part enemy takes about
@@ -634,6 +633,7 @@ public class Challenge : MonoBehaviour {
 			}
 
 			enemyLength[idx] = 0;
+			enemyCnt--;
 		}
     }
     
@@ -652,9 +652,10 @@ public class Challenge : MonoBehaviour {
             if(soundEffects == 0) { audio.PlayOneShot(loseGame); }
         }
 
-        // Mode 1 wags the last spawned enemy's head; any other mode wags the player's head.
+        // Mode 1 wags the last spawned enemy's head while it is on the board; any other mode, or
+        // mode 1 once that enemy is removed, wags the player's head.
         // Setting z to -0.01 draws the wagging head in front of the other parts.
-        if (mode == 1) {
+        if (mode == 1 && enemyHead != null) {
 			Vector3 foo = enemyHead.position;
 			foo.z = -0.01f;
 			enemyHead.position = foo;

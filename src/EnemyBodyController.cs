@@ -8,7 +8,7 @@ public class EnemyBodyController : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col)
 	{
-		if(col.transform.tag.Contains("ENEMY_HEAD")) {
+		if(col.transform.tag.Contains("ENEMY_1_HEAD")) {
 			if (transform.tag == "ENEMY_1") {
 			} else if (transform.tag == "ENEMY_2") {
 				EnemyController.state = 1;
@@ -18,7 +18,7 @@ public class EnemyBodyController : MonoBehaviour {
 		} else if (col.transform.tag.Contains("SNAKE_HEAD")) {
 			// Touching the enemy tail and touching any other part set different MainGame states;
 			// the meaning of each state lives in MainGame.
-			if(transform.tag == "ENEMY_TAIL") {
+			if(transform.tag == "ENEMY_1_TAIL") {
 				MainGame.state = 6;
 			} else {
 				MainGame.state = 17;

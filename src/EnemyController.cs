@@ -187,7 +187,7 @@ public class EnemyController : MonoBehaviour {
 			if (MainGame.isGameOver) break;
 			if (sum >= 0.25f) break;
 			
-			enemyHead.transform.Translate(dir * MainGame.enemySpeed * Time.deltaTime);
+			enemyHead.transform.Translate(dir * MainGame.enemySpeed * Time.deltaTime, Space.World);
 			sum += MainGame.enemySpeed * Time.deltaTime;
 			yield return 0;
 		}

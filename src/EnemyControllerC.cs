@@ -218,7 +218,7 @@ public class EnemyControllerC : MonoBehaviour {
 			if (Challenge.isGameOver) break;
 			if (sum >= 0.25f) break;
 			
-			enemyHead[idx].transform.Translate(dir * Challenge.enemySpeed[idx] * Time.deltaTime);
+			enemyHead[idx].transform.Translate(dir * Challenge.enemySpeed[idx] * Time.deltaTime, Space.World);
 			sum += Challenge.enemySpeed[idx] * Time.deltaTime;
 			yield return 0;
 		}

@@ -33,6 +33,8 @@ public class SnakeController : MonoBehaviour
 	{
 		// The head can be missing at Start, so it is looked up again every frame until found.
 		if (snakeH == null) snakeH = GameObject.FindGameObjectWithTag("SNAKE_HEAD");
+		// The way the head is stepping now; the turns below are refused when they go straight against it.
+		int mDir = (Cover.gameMode == 0) ? MainGame.snakeDir[0] : Challenge.snakeDir[0];
 
 		// Swipes are read only while a round runs; in the main game MainGame.state must also be 0.
 		if ((Challenge.isGameBegun && !Challenge.isGameOver) || (MainGame.isGameBegun && !MainGame.isGameOver && MainGame.state == 0))
@@ -87,22 +89,22 @@ public class SnakeController : MonoBehaviour
 							{
 								// Each turn is refused when it would reverse the snake onto its
 								// own body.
-								if (tDir != 0) tDir = 1;	// 오른쪽 -> 왼쪽
+								if (mDir != 0) tDir = 1;	// 오른쪽 -> 왼쪽
 							}
 							else
 							{
-								if (tDir != 1) tDir = 0;	// 왼쪽 -> 오른쪽
+								if (mDir != 1) tDir = 0;	// 왼쪽 -> 오른쪽
 							}							
 						}
 						else
 						{
 							if (deltaY > 0)
 							{
-								if (tDir != 3) tDir = 2;	// 위쪽 -> 아래쪽
+								if (mDir != 3) tDir = 2;	// 위쪽 -> 아래쪽
 							}
 							else
 							{
-								if (tDir != 2) tDir = 3;	// 아래쪽 -> 위쪽
+								if (mDir != 2) tDir = 3;	// 아래쪽 -> 위쪽
 							}							
 						}
 					}
@@ -195,19 +197,19 @@ public class SnakeController : MonoBehaviour
 		{
 			if (Input.GetKeyDown(KeyCode.RightArrow))
 			{
-				if (tDir != 1) tDir = 0;
+				if (mDir != 1) tDir = 0;
 			}
 			else if (Input.GetKeyDown(KeyCode.LeftArrow))
 			{		
-				if (tDir != 0) tDir = 1;
+				if (mDir != 0) tDir = 1;
 			}
 			else if (Input.GetKeyDown(KeyCode.DownArrow))
 			{		
-				if (tDir != 3) tDir = 2;
+				if (mDir != 3) tDir = 2;
 			}
 			else if (Input.GetKeyDown(KeyCode.UpArrow))
 			{		
-				if (tDir != 2) tDir = 3;
+				if (mDir != 2) tDir = 3;
 			}
 						
 			// Same edge steering as for swipes, but with slightly tighter limits on the top and
@@ -317,8 +319,8 @@ public class SnakeController : MonoBehaviour
 			
 			if (isSwiping)
 			{
-				// The touch flags clear 0.1 s later; a coroutine starts on each frame while
-				// isSwiping holds.
+				// The touch flags clear 0.1 s later; the reset clears isSwiping as it starts, so
+				// one swipe starts one reset.
 				StartCoroutine(ResetTouchStatus());
 			}		
 		}
@@ -338,6 +340,7 @@ public class SnakeController : MonoBehaviour
 
 	private IEnumerator ResetTouchStatus()
 	{
+		isSwiping = false;
 		yield return new WaitForSeconds(0.1f);
 		
 		isTouchBeganDetected = false;
@@ -429,7 +432,7 @@ public class SnakeController : MonoBehaviour
 			// overshoot.
 			if (sum >= 0.25f) break;
 
-			snakeH.transform.Translate(dir * MainGame.snakeSpeed * Time.deltaTime);
+			snakeH.transform.Translate(dir * MainGame.snakeSpeed * Time.deltaTime, Space.World);
 			sum += MainGame.snakeSpeed * Time.deltaTime;
 
 			yield return 0;
@@ -494,7 +497,7 @@ public class SnakeController : MonoBehaviour
 			if (sum >= 0.25f) break;
 			if (snakeP == null) break;
 
-			snakeP.transform.Translate(dir * MainGame.snakeSpeed * Time.deltaTime);
+			snakeP.transform.Translate(dir * MainGame.snakeSpeed * Time.deltaTime, Space.World);
 			sum += MainGame.snakeSpeed * Time.deltaTime;
 
 			yield return 0;
@@ -562,7 +565,7 @@ public class SnakeController : MonoBehaviour
 			
 			if (sum >= 0.25f) break;
 
-			snakeH.transform.Translate(dir * Challenge.snakeSpeed * Time.deltaTime);
+			snakeH.transform.Translate(dir * Challenge.snakeSpeed * Time.deltaTime, Space.World);
 			sum += Challenge.snakeSpeed * Time.deltaTime;
 
 			yield return 0;
@@ -624,7 +627,7 @@ public class SnakeController : MonoBehaviour
 			if (sum >= 0.25f) break;
 			if (snakeP == null) break;
 
-			snakeP.transform.Translate(dir * Challenge.snakeSpeed * Time.deltaTime);
+			snakeP.transform.Translate(dir * Challenge.snakeSpeed * Time.deltaTime, Space.World);
 			sum += Challenge.snakeSpeed * Time.deltaTime;
 
 			yield return 0;

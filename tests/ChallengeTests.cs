@@ -129,6 +129,17 @@ public class ChallengeTests : Play {
 		Assert.True(Spawned(1, 13));
 		Assert.NotNull(Tagged("Enemy1").GetComponent<EnemyControllerC>());
 		Assert.Null(Tagged("ENEMY_2_HEAD"));
+
+		StartChallenge();
+		Do("PressGo");
+		Park();
+		Do("wait 13.8");
+		Tagged("ENEMY_1_TAIL").transform.position = Head();
+		Do("wait 0.5");
+		Assert.Null(Tagged("ENEMY_1_HEAD"));
+		Assert.NotNull(Tagged("Enemy2").GetComponent<EnemyControllerC>());
+		Assert.Equal(new[] { 0, 8 }, new[] { Challenge.enemyLength[0], Challenge.enemyLength[1] });
+		Assert.True(Spawned(1, 16.1f));
 	}
 
 	[Fact]
@@ -176,6 +187,17 @@ public class ChallengeTests : Play {
 		Assert.Equal("3", Says("best"));
 		Assert.Equal(3, PlayerPrefs.GetInt("BestScore_C"));
 		Assert.Equal("level_0", GameObject.Find("levelIcon").GetComponent<UISprite>().spriteName);
+
+		StartChallenge();
+		Do("PressGo");
+		Park();
+		Assert.True(Spawned(2, 14.1f));
+		Tagged("ENEMY_2_TAIL").transform.position = Head();
+		Do("wait 0.5");
+		Tagged("ENEMY_1_HEAD").transform.position = Tagged("SNAKE_TAIL").transform.position;
+		Do("wait 1.55");
+		Assert.True(GameObject.Find("shiled") != null);
+		Assert.Equal("1", Says("time"));
 	}
 
 	[Fact]

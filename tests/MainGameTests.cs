@@ -225,6 +225,10 @@ public class MainGameTests : Play {
 		Assert.Equal(new Vector2(0, 0.25f), Heading(MainGame.snakePos));
 
 		Load("MainGame");
+		Do("PressGo", "key UpArrow", "key RightArrow", "wait 0.25");
+		Assert.Equal(new Vector2(0, 0.25f), Heading(MainGame.snakePos));
+
+		Load("MainGame");
 		Do("PressGo", "wait 3.2");
 		Assert.Equal(-3, MainGame.snakePos[0].x, 3);
 		Assert.Equal(new Vector2(0, 0.25f), Heading(MainGame.snakePos));

@@ -163,11 +163,21 @@ namespace UnityEngine {
 	}
 
 	// The world position is stored directly; the parent only forms the hierarchy, and the rotation is
-	// kept for drawing.
+	// kept for drawing. A destroyed object's position can't be had, as in Unity.
 	public class Transform : Component {
-		public Vector3 position;
+		Vector3 place;
 		public Quaternion rotation = Quaternion.identity;
 		public Transform parent;
+
+		public Vector3 position {
+			get { return Alive().place; }
+			set { Alive().place = value; }
+		}
+
+		Transform Alive() {
+			if (IsDestroyed) throw new InvalidOperationException("The " + gameObject.name + " object has been destroyed but you are still trying to access it.");
+			return this;
+		}
 
 		public void Translate(Vector3 translation) {
 			position = position + translation;
