@@ -33,7 +33,8 @@ public class SnakeController : MonoBehaviour
 	{
 		// The head can be missing at Start, so it is looked up again every frame until found.
 		if (snakeH == null) snakeH = GameObject.FindGameObjectWithTag("SNAKE_HEAD");
-		// The way the head is stepping now; the turns below are refused when they go straight against it.
+		// The way the head is stepping now; the turns below are refused when they go straight
+		// against it.
 		int mDir = (Cover.gameMode == 0) ? MainGame.snakeDir[0] : Challenge.snakeDir[0];
 
 		// Swipes are read only while a round runs; in the main game MainGame.state must also be 0.
