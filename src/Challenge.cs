@@ -196,7 +196,7 @@ public class Challenge : MonoBehaviour {
 		if (isLeaderboardPressed) {
 			GUIStyle bStyle = GUI.skin.GetStyle("Label");
 			bStyle.alignment = TextAnchor.MiddleCenter;
-			bStyle.fontSize = (int)(22 * (Screen.width / 320));  bStyle.fontStyle = FontStyle.Normal;
+			bStyle.fontSize = 22 * (Screen.width / 320);  bStyle.fontStyle = FontStyle.Normal;
 			bStyle.normal.textColor = Color.gray;
 			GUI.Label(new Rect(Screen.width*0.5f - Screen.width * 0.3f, Screen.height * 0.65f, Screen.width * 0.6f, Screen.height * 0.2f), "Under Construction", bStyle);
 		}

@@ -155,7 +155,7 @@ public class Cover : MonoBehaviour {
 			labelStyle.alignment = TextAnchor.MiddleCenter;
 			// Integer division: the factor is 1 for widths 320 to 639, 2 for widths 640 to 959 and
 			// so on, and 0 below 320, which gives font size 0.
-			labelStyle.fontSize = (int)(22 * (Screen.width / 320));
+			labelStyle.fontSize = 22 * (Screen.width / 320);
 			labelStyle.fontStyle = FontStyle.Normal;
 			labelStyle.normal.textColor = Color.yellow;
 			GUI.Label(new Rect(Screen.width * 0.5f - Screen.width * 0.3f, Screen.height * 0.6f, Screen.width * 0.6f, Screen.height * 0.2f), "Under Construction", labelStyle);

@@ -58,8 +58,8 @@ public class MainGame : MonoBehaviour {
 			Camera.main.audio.volume = 0.6f;	
 		}
 
-		screenW = (float)Screen.width; 
-		screenH = (float)Screen.height;	
+		screenW = Screen.width; 
+		screenH = Screen.height;	
 	}
 
 	// Use this for initialization
@@ -197,7 +197,7 @@ public class MainGame : MonoBehaviour {
 		if(isLeaderboardPressed) {
 			GUIStyle lbl2 = GUI.skin.GetStyle("Label");
 			lbl2.alignment = TextAnchor.MiddleCenter;
-			lbl2.fontSize = 22*(int)(Screen.width / 320);
+			lbl2.fontSize = 22*(Screen.width / 320);
 			lbl2.fontStyle = FontStyle.Normal;
 			lbl2.normal.textColor = Color.grey;
 			GUI.Label(new Rect(Screen.width*0.5f - Screen.width*0.3f, Screen.height*0.65f, Screen.width*0.6f,Screen.height*0.2f), "Under Construction", lbl2);
