@@ -230,8 +230,7 @@ public class Challenge : MonoBehaviour {
             float aPos = 0.0f + i * 0.25f;
             moPart.transform.position = new Vector3(aPos, -3.0f, 0.0f);
 
-            Vector2 foo = new Vector2(aPos, -3.0f);
-            snakePos[i] = foo;
+            snakePos[i] = new Vector2(aPos, -3.0f);
 
             snakeDir[i] = 1;    // snake is looked toward the right
 
@@ -251,8 +250,7 @@ public class Challenge : MonoBehaviour {
 		if (enemyCnt >= 3) { return; } // at most 3 enemies
 		for (enemyIdx = 0; enemyIdx < 3; enemyIdx++) {
 			if (enemyObj[enemyIdx]==null && enemyLength[enemyIdx]==0) {
-				GameObject foo = new GameObject();
-				enemyObj[enemyIdx] = foo;
+				enemyObj[enemyIdx] = new GameObject();
 				break;
 			}
 		}
@@ -304,8 +302,7 @@ public class Challenge : MonoBehaviour {
 
             float aPos = postx - i * 0.25f;
             moPart.transform.position = new Vector3(aPos, first, 0.0f);
-            Vector2 foo = new Vector2(aPos, first);
-            enemyPos[enemyIdx, i] = foo;
+            enemyPos[enemyIdx, i] = new Vector2(aPos, first);
 
             enemyDir[enemyIdx, i] = 0; // enemy is looked toward the left
 
@@ -404,8 +401,7 @@ public class Challenge : MonoBehaviour {
 
 
         GameObject obj = GameObject.FindGameObjectWithTag("SNAKE_" + (snakeLength-3));
-        Vector3 v = obj.transform.position;
-        who.transform.position = v;
+        who.transform.position = obj.transform.position;
         Destroy(obj);
 
         GameObject obj2 = GameObject.FindGameObjectWithTag("SNAKE_" + (snakeLength-2));
@@ -424,8 +420,7 @@ public class Challenge : MonoBehaviour {
 		GameObject who = GameObject.FindGameObjectWithTag("ENEMY_" + enemyTag + "_TAIL");
 
 		GameObject obj = GameObject.FindGameObjectWithTag("ENEMY_" + enemyTag + "_" + (enemyLength[idx]-3));
-        Vector3 v = obj.transform.position;
-        who.transform.position = v;
+        who.transform.position = obj.transform.position;
         Destroy(obj);
 
 		GameObject obj2 = GameObject.FindGameObjectWithTag("ENEMY_" + enemyTag + "_" + (enemyLength[idx] - 2));
@@ -492,8 +487,8 @@ public class Challenge : MonoBehaviour {
     // ------------- Apple and Snake --------------   
     void CreateFood() {
         // random food position
-        float positionX;  positionX = Random.Range(-2.8f, 2.8f);
-        float positionY; positionY = Random.Range(-3.6f, 4.5f);
+        float positionX = Random.Range(-2.8f, 2.8f);
+        float positionY = Random.Range(-3.6f, 4.5f);
 
         GameObject obj;
         // The integer Range excludes 11, so rr runs from 0 to 10: 9–10 give apple_b, 7–8 apple_bl,
@@ -587,8 +582,7 @@ public class Challenge : MonoBehaviour {
 
 	IEnumerator DestroyEnemy(int eTag) {
         if(soundEffects == 0) {  // sound mode is on state
-            int foo = Random.Range(0, 2);
-            if(foo == 0 ) { audio.PlayOneShot(victory); }
+            if(Random.Range(0, 2) == 0 ) { audio.PlayOneShot(victory); }
             else { audio.PlayOneShot(tada); }
         }
 
@@ -656,15 +650,15 @@ public class Challenge : MonoBehaviour {
         // mode 1 once that enemy is removed, wags the player's head.
         // Setting z to -0.01 draws the wagging head in front of the other parts.
         if (mode == 1 && enemyHead != null) {
-			Vector3 foo = enemyHead.position;
-			foo.z = -0.01f;
-			enemyHead.position = foo;
+			Vector3 pos = enemyHead.position;
+			pos.z = -0.01f;
+			enemyHead.position = pos;
             StartCoroutine(SnakeHeadWag(enemyHead));
         }
         else {
-			Vector3 foo = snakeHead.position;
-			foo.z = -0.01f;
-			snakeHead.position = foo;
+			Vector3 pos = snakeHead.position;
+			pos.z = -0.01f;
+			snakeHead.position = pos;
             StartCoroutine(SnakeHeadWag(snakeHead));
         }
 

@@ -37,8 +37,7 @@ public class EnemyControllerC : MonoBehaviour {
 			
 			if(gameObject.transform == null) return;
 			
-			GameObject newEnemyHead = GameObject.FindGameObjectWithTag("ENEMY_" + pTag + "_HEAD");
-			enemyHead[idx] = newEnemyHead;
+			enemyHead[idx] = GameObject.FindGameObjectWithTag("ENEMY_" + pTag + "_HEAD");
 			bool isNear = GetDistance(idx);
 			
 			// Chases the tail when within 2.8 units, and otherwise with a chance of 1 in 90 each

@@ -226,8 +226,7 @@ public class MainGame : MonoBehaviour {
 			
 			posX = 0.0f+i*0.25f;
 			part.transform.position = new Vector3(posX, -3.0f, 0);
-			Vector2 pos_1 = new Vector2(posX, -3.0f);
-			snakePos[i] = pos_1;
+			snakePos[i] = new Vector2(posX, -3.0f);
 			snakeDir[i] = 1; // 0->up, 1->right, 2->down, 3->left
 			snakeLength++;
 			part.transform.parent = snakeObj.transform;
@@ -254,8 +253,7 @@ public class MainGame : MonoBehaviour {
 			
 			posX = 0.0f-i*0.25f;
 			part.transform.position = new Vector3(posX, 3.9f, 0);
-			Vector2 pos_1 = new Vector2(posX, 3.9f);
-			enemyPos[i] = pos_1;
+			enemyPos[i] = new Vector2(posX, 3.9f);
 			enemyDir[i] = 0; // 0->up, 1->right, 2->down, 3->left
 			enemyLength++;
 			part.transform.parent = enemyObj.transform;
@@ -282,8 +280,7 @@ public class MainGame : MonoBehaviour {
 			
 			posX = 0.0f-i*0.25f;
 			part.transform.position = new Vector3(posX, 3.9f, 0);
-			Vector2 pos_1 = new Vector2(posX, 3.9f);
-			enemyPos[i] = pos_1;
+			enemyPos[i] = new Vector2(posX, 3.9f);
 			enemyDir[i] = 0; // 0->up, 1->right, 2->down, 3->left
 			enemyLength++;
 			part.transform.parent = enemyObj.transform;
