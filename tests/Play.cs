@@ -9,8 +9,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from a fresh PlayerPrefs.txt and the game's statics as at start-up, loads its
-/// level through the player's builders and sends what the player sends; what prints is kept.
+/// Each test starts from a fresh PlayerPrefs.txt, the game's statics as at start-up and the engine's
+/// clock at 0, whatever test ran before; it loads its level through the player's builders and sends
+/// what the player sends; what prints is kept.
 /// </summary>
 public abstract class Play {
 	protected readonly StringWriter output = new StringWriter();
@@ -37,6 +38,7 @@ public abstract class Play {
 			start.Key.SetValue(null, value);
 		}
 		Engine.quit = false;
+		typeof(Engine).GetField("frame", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 		Console.SetOut(output);
 		Scenes.Register();
 	}
