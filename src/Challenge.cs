@@ -21,7 +21,7 @@ public class Challenge : MonoBehaviour {
     private int score = 0;
     private int bestScore;
 
-    private bool isStateArrayNotEmpty = true;
+    private bool isStateArrayFree = true;
 
     public static float snakeSpeed = 0;
     public static float[] enemySpeed = new float[3];
@@ -114,8 +114,8 @@ public class Challenge : MonoBehaviour {
 
 			// This flag keeps a second pass from starting while the list is being walked; the list
 			// is cleared afterwards, so each queued event is handled once.
-			if (isStateArrayNotEmpty) {
-				isStateArrayNotEmpty = false;
+			if (isStateArrayFree) {
+				isStateArrayFree = false;
 				// Each entry packs who and what into one int: item / 10 is 0 for the player or the
 				// enemy tag 1 to 3, and item % 10 is the event. For example, 21 means enemy tag 2
 				// (slot 1) ate a normal apple.
@@ -123,12 +123,12 @@ public class Challenge : MonoBehaviour {
 					int whoEat = item/10;
 					// Enemy tags start at 1, so slot = tag - 1. The player value 0 also maps to
 					// slot 0, but that slot is only used on the enemy branches.
-					int enemyIdx;  if(whoEat==0) { enemyIdx = 0; }  else { enemyIdx = whoEat - 1; }  int IS = item%10;
+					int enemyIdx;  if(whoEat==0) { enemyIdx = 0; }  else { enemyIdx = whoEat - 1; }  int eventCode = item%10;
 					// Event 6 removes the enemy named by whoEat and scores a point.
-					if (IS == 6) {
+					if (eventCode == 6) {
 						StartCoroutine(DestroyEnemy(whoEat));
 					}
-					else if (IS == 1) {  // for eat apple normal
+					else if (eventCode == 1) {  // for eat apple normal
                         if(soundEffects == 0) { audio.PlayOneShot(biteApple); }
 
                         if (whoEat == 0) {  // for snake
@@ -138,7 +138,7 @@ public class Challenge : MonoBehaviour {
 							MakeEnemyLonger(enemyIdx);
                         }
 					}
-					else if (IS == 2) { // for eat apple map
+					else if (eventCode == 2) { // for eat apple map
                         if(soundEffects == 0) { audio.PlayOneShot(biteApple); }
                         
                         if (whoEat == 0) {  // for snake
@@ -148,7 +148,7 @@ public class Challenge : MonoBehaviour {
 							MakeEnemyShorter(enemyIdx);
                         }
 					}
-					else if (IS == 3) { // for eat apple speed
+					else if (eventCode == 3) { // for eat apple speed
                         if(soundEffects == 0) { audio.PlayOneShot(biteApple); }
 
                         if (whoEat == 0) {  // for snake
@@ -160,18 +160,18 @@ public class Challenge : MonoBehaviour {
 							if (enemySpeed[enemyIdx] > 0.5f) { enemySpeed[enemyIdx] *= 0.9f; }
                         }
 					}
-					else if (IS == 4) {
+					else if (eventCode == 4) {
                         if(soundEffects == 0) { audio.PlayOneShot(biteBlack); }
 
                         if (isGameOverShowing == false) {  StartCoroutine(GameOver(2));    }
 					}
-					else if (IS == 9) {
+					else if (eventCode == 9) {
                         if (isGameOverShowing == false) {  StartCoroutine(GameOver(1));   }
 					}
 				}
 				aState.Clear();
 
-				isStateArrayNotEmpty = true;
+				isStateArrayFree = true;
 			}
         }
     }
@@ -257,10 +257,10 @@ public class Challenge : MonoBehaviour {
 		enemyTag = enemyIdx + 1;
 
         float postx = 0.0f;
-        float first;
+        float posty;
 
         if (mode == 0) {    // from very first game start screen
-            postx = 0.0f; first = 3.9f;
+            postx = 0.0f; posty = 3.9f;
         }
         else {   // from inside a game progress screen
             postx = -3.5f;
@@ -268,8 +268,8 @@ public class Challenge : MonoBehaviour {
             // the tail is left of 0.4, and -3.6 otherwise.
             Vector3 sPos = GameObject.FindGameObjectWithTag("SNAKE_TAIL").transform.position;
 
-            if (sPos.x < 0.4f) { first = 4.4f; }
-            else { first = -3.6f; }
+            if (sPos.x < 0.4f) { posty = 4.4f; }
+            else { posty = -3.6f; }
         }
 
         int r;
@@ -301,8 +301,8 @@ public class Challenge : MonoBehaviour {
             }
 
             float aPos = postx - i * 0.25f;
-            moPart.transform.position = new Vector3(aPos, first, 0.0f);
-            enemyPos[enemyIdx, i] = new Vector2(aPos, first);
+            moPart.transform.position = new Vector3(aPos, posty, 0.0f);
+            enemyPos[enemyIdx, i] = new Vector2(aPos, posty);
 
             enemyDir[enemyIdx, i] = 0; // enemy is looked toward the left
 
@@ -397,11 +397,11 @@ public class Challenge : MonoBehaviour {
 
         // The tail is found by tag and is moved rather than destroyed, so the end piece keeps its
         // tail look.
-        GameObject who = GameObject.FindGameObjectWithTag("SNAKE_TAIL");
+        GameObject tail = GameObject.FindGameObjectWithTag("SNAKE_TAIL");
 
 
         GameObject obj = GameObject.FindGameObjectWithTag("SNAKE_" + (snakeLength-3));
-        who.transform.position = obj.transform.position;
+        tail.transform.position = obj.transform.position;
         Destroy(obj);
 
         GameObject obj2 = GameObject.FindGameObjectWithTag("SNAKE_" + (snakeLength-2));
@@ -417,10 +417,10 @@ public class Challenge : MonoBehaviour {
 		if (enemyLength[idx] < 9) { return; }
         isNewPartAdding = true;
 
-		GameObject who = GameObject.FindGameObjectWithTag("ENEMY_" + enemyTag + "_TAIL");
+		GameObject tail = GameObject.FindGameObjectWithTag("ENEMY_" + enemyTag + "_TAIL");
 
 		GameObject obj = GameObject.FindGameObjectWithTag("ENEMY_" + enemyTag + "_" + (enemyLength[idx]-3));
-        who.transform.position = obj.transform.position;
+        tail.transform.position = obj.transform.position;
         Destroy(obj);
 
 		GameObject obj2 = GameObject.FindGameObjectWithTag("ENEMY_" + enemyTag + "_" + (enemyLength[idx] - 2));
@@ -491,34 +491,34 @@ public class Challenge : MonoBehaviour {
         float positionY = Random.Range(-3.6f, 4.5f);
 
         GameObject obj;
-        // The integer Range excludes 11, so rr runs from 0 to 10: 9–10 give apple_b, 7–8 apple_bl,
-        // 5–6 apple_lr, and 0–4 apple_r.
-        int rr = Random.Range(0, 11);
-        if(rr>=9) {
+        // The integer Range excludes 11, so type runs from 0 to 10: 9–10 give apple_b, 7–8
+        // apple_bl, 5–6 apple_lr, and 0–4 apple_r.
+        int type = Random.Range(0, 11);
+        if(type>=9) {
             obj = Instantiate(Resources.Load("Prefabs/apple_b")) as GameObject;// we get a prefab's instance
             obj.transform.position = new Vector3(positionX, positionY, 0.0f);
-            StartCoroutine(RemoveApple(obj, rr));
+            StartCoroutine(RemoveApple(obj, type));
         }
-        else if(rr>=7) {
+        else if(type>=7) {
             obj = Instantiate(Resources.Load("Prefabs/apple_bl")) as GameObject;// we get a prefab's instance
             obj.transform.position = new Vector3(positionX, positionY, 0.0f);
-            StartCoroutine(RemoveApple(obj, rr));
+            StartCoroutine(RemoveApple(obj, type));
         }
-        else if(rr>=5) {
+        else if(type>=5) {
             obj = Instantiate(Resources.Load("Prefabs/apple_lr")) as GameObject;// we get a prefab's instance
             obj.transform.position = new Vector3(positionX, positionY, 0.0f);
-            StartCoroutine(RemoveApple(obj, rr));
+            StartCoroutine(RemoveApple(obj, type));
         }
         else {
             obj = Instantiate(Resources.Load("Prefabs/apple_r")) as GameObject;// we get a prefab's instance
             obj.transform.position = new Vector3(positionX, positionY, 0.0f);
-            StartCoroutine(RemoveApple(obj, rr));
+            StartCoroutine(RemoveApple(obj, type));
         }
     }
 
     // apple function
     IEnumerator RemoveApple(GameObject food, int type) {
-        // Only rr 0 gets the short 5 to 8 s life. Every other value, including rr 1 to 4 (which
+        // Only type 0 gets the short 5 to 8 s life. Every other value, including type 1 to 4 (which
         // also spawn apple_r), waits 12 to 35 s.
         if(type==0) { // for redApple
             yield return new WaitForSeconds(UnityEngine.Random.Range(5, 9));

@@ -38,7 +38,7 @@ public class EnemyControllerC : MonoBehaviour {
 			if(gameObject.transform == null) return;
 			
 			enemyHead[idx] = GameObject.FindGameObjectWithTag("ENEMY_" + pTag + "_HEAD");
-			bool isNear = GetDistance(idx);
+			bool isNear = IsTailNear(idx);
 			
 			// Chases the tail when within 2.8 units, and otherwise with a chance of 1 in 90 each
 			// frame.
@@ -285,7 +285,7 @@ public class EnemyControllerC : MonoBehaviour {
 		isChecking = false;
 	}
 	
-	bool GetDistance(int idx)
+	bool IsTailNear(int idx)
 	{
 		// 각 방향의 Distance 
 		Vector3 hPos = enemyHead[idx].transform.position;

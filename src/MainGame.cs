@@ -500,8 +500,8 @@ public class MainGame : MonoBehaviour {
 		GameObject lastPart2 = GameObject.FindGameObjectWithTag("ENEMY_1_"+(enemyLength-2)); //tag is alredy changed in MakeEnemyLonger()
 		Destroy(lastPart2);
 		
-		GameObject newTrail = GameObject.FindGameObjectWithTag("ENEMY_1_TAIL");
-		newTrail.transform.position = pos;
+		GameObject tail = GameObject.FindGameObjectWithTag("ENEMY_1_TAIL");
+		tail.transform.position = pos;
 		
 		enemyLength -= 2;
 		
