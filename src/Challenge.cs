@@ -222,7 +222,7 @@ public class Challenge : MonoBehaviour {
             }
             else {  // body
                 moPart = Instantiate(Resources.Load("Prefabs/snakeBody")) as GameObject;
-                moPart.transform.tag = "SNAKE" + "_" + i;
+                moPart.transform.tag = "SNAKE_" + i;
 
                 moPart.transform.renderer.material.mainTexture = tex_body[snakeSkin];
             }
@@ -368,12 +368,12 @@ public class Challenge : MonoBehaviour {
 
         moPart_a.transform.renderer.material.mainTexture = tex_body[snakeSkin];
         moPart_a.transform.position = new Vector3(dir_tail_x, dir_tail_y, 0.0f);
-		moPart_a.transform.tag = "SNAKE" + "_" + (snakeLength - 1);
+		moPart_a.transform.tag = "SNAKE_" + (snakeLength - 1);
         moPart_a.transform.parent = snakeObj.transform;
 
         moPart_b.transform.renderer.material.mainTexture = tex_body[snakeSkin];
         moPart_b.transform.position = new Vector3(snakePos[snakeLength].x, snakePos[snakeLength].y, 0.0f);
-		moPart_b.transform.tag = "SNAKE" + "_" + snakeLength;
+		moPart_b.transform.tag = "SNAKE_" + snakeLength;
         moPart_b.transform.parent = snakeObj.transform;
 
         snakeLength += 2;   // 체인질 하는코드때문에
